@@ -1,0 +1,30 @@
+using System;
+using System.IO.Ports;
+
+// Custom Serial Port Class.
+//
+
+class USBSerialPort : SerialPort {
+    public new void Open() {
+        try {
+            base.Open();
+            GC.SuppressFinalize(this.BaseStream); //suppresses unwanted finalizer error
+        }
+        catch (Exception) { }
+    }
+
+    public new void Dispose() {
+        Dispose(true);
+    }
+
+    protected override void Dispose(bool disposing) {
+        if (disposing && this.Container != null) {
+            this.Container.Dispose();
+        }
+        try {
+            GC.ReRegisterForFinalize(this.BaseStream);
+        }
+        catch (Exception) { }
+        base.Dispose(disposing);
+    }
+}
