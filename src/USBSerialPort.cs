@@ -5,6 +5,9 @@ using System.IO.Ports;
 //
 
 class USBSerialPort : SerialPort {
+    //Mono's SerialPort throws on setting this; 1, the value set, is SerialPort's default
+    public new int ReceivedBytesThreshold { get; set; }
+
     public new void Open() {
         try {
             base.Open();
