@@ -203,6 +203,10 @@ namespace TorvoVex
                 this.imgBorder.Y = this.imgFront.Y;
                 this.imgBorder.Scale = this.imgFront.Scale;
                 this.imgBorder.Rotation = this.imgFront.Rotation;
+                this.imgFrontDim.X = this.imgFront.X;
+                this.imgFrontDim.Y = this.imgFront.Y;
+                this.imgFrontDim.Scale = this.imgFront.Scale;
+                this.imgFrontDim.Rotation = this.imgFront.Rotation;
 
                 if (this.twX.Finished)
                 {

@@ -62,6 +62,12 @@ namespace Microsoft.DirectX
                 * Rotation(rotation) * Translation(rotationCenter.X + translation.X, rotationCenter.Y + translation.Y);
         }
 
+        // A transform with no area (a scale of 0) draws nothing
+        internal bool Flat
+        {
+            get { return M11 * M22 - M12 * M21 == 0; }
+        }
+
         internal System.Drawing.Drawing2D.Matrix ToDrawing()
         {
             return new System.Drawing.Drawing2D.Matrix(M11, M12, M21, M22, M41, M42);
@@ -263,7 +269,48 @@ namespace Microsoft.DirectX.Direct3D
 
         public void UnlockRectangle(int level) { }
 
-        public void Dispose() { Bitmap.Dispose(); }
+        Dictionary<Color, Bitmap> modulations = new Dictionary<Color, Bitmap>();
+
+        // The texture with every pixel's colour and alpha multiplied by color (the last few colours are kept)
+        internal unsafe Bitmap Modulated(Color color)
+        {
+            Bitmap modulated;
+            if (modulations.TryGetValue(color, out modulated))
+                return modulated;
+            if (modulations.Count == 4)
+                DisposeModulations();
+            modulated = new Bitmap(Bitmap.Width, Bitmap.Height, PixelFormat.Format32bppPArgb);
+            modulations[color] = modulated;
+            Rectangle r = new Rectangle(0, 0, Bitmap.Width, Bitmap.Height);
+            BitmapData src = Bitmap.LockBits(r, ImageLockMode.ReadOnly, PixelFormat.Format32bppPArgb);
+            BitmapData dst = modulated.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppPArgb);
+            uint ka = color.A * 257u, kr = (uint)(color.R * color.A / 255) * 257u, kg = (uint)(color.G * color.A / 255) * 257u, kb = (uint)(color.B * color.A / 255) * 257u;
+            for (int y = 0; y < r.Height; y++)
+            {
+                uint* s = (uint*)((byte*)src.Scan0 + y * src.Stride), d = (uint*)((byte*)dst.Scan0 + y * dst.Stride);
+                for (int x = 0; x < r.Width; x++)
+                {
+                    uint p = s[x];
+                    d[x] = (((p >> 24) * ka >> 16) << 24) | ((((p >> 16) & 255) * kr >> 16) << 16) | ((((p >> 8) & 255) * kg >> 16) << 8) | ((p & 255) * kb >> 16);
+                }
+            }
+            Bitmap.UnlockBits(src);
+            modulated.UnlockBits(dst);
+            return modulated;
+        }
+
+        void DisposeModulations()
+        {
+            foreach (Bitmap b in modulations.Values)
+                b.Dispose();
+            modulations.Clear();
+        }
+
+        public void Dispose()
+        {
+            Bitmap.Dispose();
+            DisposeModulations();
+        }
     }
 
     public static class TextureLoader
@@ -311,23 +358,15 @@ namespace Microsoft.DirectX.Direct3D
         public void Draw(Texture srcTexture, Rectangle srcRectangle, Vector3 center, Vector3 position, Color color)
         {
             Graphics g = Device.Graphics;
+            if (Transform.Flat)
+                return;
             g.Transform = Transform.ToDrawing();
             RectangleF dest = new RectangleF(position.X - center.X, position.Y - center.Y, srcRectangle.Width, srcRectangle.Height);
-            if (color.ToArgb() == -1)
-                g.DrawImage(srcTexture.Bitmap, dest, srcRectangle, GraphicsUnit.Pixel);
+            Bitmap b = color.ToArgb() == -1 ? srcTexture.Bitmap : srcTexture.Modulated(color);
+            if (srcRectangle == new Rectangle(0, 0, b.Width, b.Height))
+                g.DrawImage(b, dest); // much faster in libgdiplus than with a source rectangle
             else
-            {
-                ColorMatrix cm = new ColorMatrix();
-                cm.Matrix00 = color.R / 255f;
-                cm.Matrix11 = color.G / 255f;
-                cm.Matrix22 = color.B / 255f;
-                cm.Matrix33 = color.A / 255f;
-                using (ImageAttributes a = new ImageAttributes())
-                {
-                    a.SetColorMatrix(cm);
-                    g.DrawImage(srcTexture.Bitmap, Rectangle.Round(dest), srcRectangle.X, srcRectangle.Y, srcRectangle.Width, srcRectangle.Height, GraphicsUnit.Pixel, a);
-                }
-            }
+                g.DrawImage(b, dest, srcRectangle, GraphicsUnit.Pixel);
             g.ResetTransform();
         }
 
@@ -355,6 +394,8 @@ namespace Microsoft.DirectX.Direct3D
         public int DrawText(Sprite sprite, string text, int x, int y, Color color)
         {
             Graphics g = device.Graphics;
+            if (sprite != null && sprite.Transform.Flat)
+                return 0;
             if (sprite != null)
                 g.Transform = sprite.Transform.ToDrawing();
             using (SolidBrush brush = new SolidBrush(color))
