@@ -80,6 +80,17 @@ static class Kiosk
         get { return Program.Canvas.Script == Program.Res.scrGame && Game.CardsDealt(); }
     }
 
+    // Touches the attract screen once, then tells when the cards are dealt
+    public static bool Dealt(ref bool touched)
+    {
+        if (!touched && OnAttract)
+        {
+            Touch(960, 540);
+            touched = true;
+        }
+        return touched && CardsDealt;
+    }
+
     public static clsGame Game { get { return Field<clsGame>(Program.Res.scrGame, "game"); } }
     public static bool GameFlag(string name) { return Field<bool>(Program.Res.scrGame, name); }
 

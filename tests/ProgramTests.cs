@@ -78,7 +78,10 @@ public class ProgramTests
                     Assert.Equal(clsGameCard.Sides.Back, card.Side);
                     foreach (clsGameCard c in game.Cards)
                         if (c != card && c.Answer == clsGameCard.AnswerStates.Unselected)
+                        {
                             Assert.Equal(clsGameCard.States.Inactive, c.State);
+                            Assert.Equal(c.X, Kiosk.Field<dxImageViewer>(c, "imgFrontDim").X);
+                        }
                     // seven right answers and three wrong
                     bool choice = answered < 7 ? card.Correct : !card.Correct;
                     Kiosk.Press(Kiosk.Field<clsRoundedButton>(Program.Res.scrGame, choice ? "butTrue" : "butFalse"));
@@ -114,10 +117,10 @@ public class ProgramTests
     public void ACardDroppedOutsideTheHotSpotGoesBack()
     {
         clsGameCard card = null;
+        bool touched = false;
         Kiosk.Run(() =>
         {
-            if (Kiosk.OnAttract) Kiosk.Touch(960, 540);
-            if (!Kiosk.CardsDealt) return false;
+            if (!Kiosk.Dealt(ref touched)) return false;
             clsGame game = Kiosk.Game;
             if (card == null)
             {
@@ -157,44 +160,34 @@ public class ProgramTests
     [Fact]
     public void IdlingPastTheTimeoutReturnsToTheAttractScreen()
     {
-        int phase = 0;
+        bool touched = false, idle = false;
         Kiosk.Run(() =>
         {
-            if (phase == 0 && Kiosk.OnAttract)
-            {
-                Kiosk.Touch(960, 540);
-                phase = 1;
-            }
-            if (phase == 1 && Kiosk.CardsDealt)
+            if (!idle && Kiosk.Dealt(ref touched))
             {
                 Program.Canvas.TimeoutInterval = 1;
-                phase = 2;
+                idle = true;
             }
-            return phase == 2 && Kiosk.OnAttract;
+            return idle && Kiosk.OnAttract;
         });
     }
 
     [Fact]
     public void KeysShowAndHideTheLightsAndGoToTheAttractScreen()
     {
-        int phase = 0;
+        bool touched = false, pressed = false;
         Kiosk.Run(() =>
         {
-            if (phase == 0 && Kiosk.OnAttract)
-            {
-                Kiosk.Touch(960, 540);
-                phase = 1;
-            }
-            if (phase == 1 && Kiosk.CardsDealt)
+            if (!pressed && Kiosk.Dealt(ref touched))
             {
                 Kiosk.Key(Keys.F5);
                 Assert.DoesNotContain(false, Kiosk.Lights);
                 Kiosk.Key(Keys.F6);
                 Assert.DoesNotContain(true, Kiosk.Lights);
                 Kiosk.Key(Keys.F1);
-                phase = 2;
+                pressed = true;
             }
-            return phase == 2 && Kiosk.OnAttract;
+            return pressed && Kiosk.OnAttract;
         });
     }
 
