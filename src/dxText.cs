@@ -46,8 +46,6 @@ public class dxText
         FontStyle fs = FontStyle.Regular;
         if (style.Bold)
             fs |= FontStyle.Bold;
-        if (style.Italic)
-            fs |= FontStyle.Italic;
         if (font != null)
             font.Dispose();
         font = new Microsoft.DirectX.Direct3D.Font(device, new System.Drawing.Font(style.Name, style.Size, fs, GraphicsUnit.Pixel));

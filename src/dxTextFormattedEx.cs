@@ -30,11 +30,6 @@ public class dxTextFormattedEx : dxTextFormatted
         get { return ScaleX * Width; }
     }
 
-    public float ScaleHeight
-    {
-        get { return ScaleY * Height; }
-    }
-
     public void Draw()
     {
         hSprite.Begin(SpriteFlags.AlphaBlend);

@@ -16,7 +16,6 @@ public class dxTextStyle
     public string Name = "Arial";
     public float Size = 24;
     public bool Bold;
-    public bool Italic;
     public Color Color = Color.White;
     public bool Shadow;
     public float Leading = 1.0f;
@@ -33,7 +32,6 @@ public class dxTextStyle
         Name = Style.Name;
         Size = Style.Size;
         Bold = Style.Bold;
-        Italic = Style.Italic;
         Color = Style.Color;
         Shadow = Style.Shadow;
         Leading = Style.Leading;
