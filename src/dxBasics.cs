@@ -14,7 +14,6 @@ public class dxBasics
     public bool InDebugMode;
 
     dxCanvas canvas;
-    string screenPath;
     Random rnd = new Random();
     Line line;
     dxTextEx txtDebug;
@@ -22,7 +21,6 @@ public class dxBasics
     public dxBasics(dxCanvas Canvas, string ScreenPath)
     {
         canvas = Canvas;
-        screenPath = ScreenPath;
         line = new Line(canvas.Device);
         txtDebug = new dxTextEx(canvas.Device);
         txtDebug.Style.Size = 20;

@@ -315,9 +315,14 @@ namespace Microsoft.DirectX.Direct3D
 
     public static class TextureLoader
     {
+        static Stream Open(string srcFile)
+        {
+            return File.OpenRead(srcFile.Replace('\\', '/'));
+        }
+
         static Bitmap Read(string srcFile)
         {
-            using (Stream s = File.OpenRead(srcFile.Replace('\\', '/')))
+            using (Stream s = Open(srcFile))
             using (Image image = Image.FromStream(s))
             {
                 Bitmap b = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppPArgb);
@@ -329,9 +334,10 @@ namespace Microsoft.DirectX.Direct3D
 
         public static ImageInformation ImageInformationFromFile(string srcFile)
         {
-            using (Bitmap b = Read(srcFile))
+            using (Stream s = Open(srcFile))
+            using (Image image = Image.FromStream(s, false, false))
             {
-                ImageInformation i; i.Width = b.Width; i.Height = b.Height;
+                ImageInformation i; i.Width = image.Width; i.Height = image.Height;
                 return i;
             }
         }
