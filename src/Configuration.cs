@@ -36,7 +36,7 @@ public class Configuration
     public float ReadSingle(string Variable, float ValDefault)
     {
         string sVal = null;
-        float fVal = 0;
+        float fVal = ValDefault;
 
         sVal = ReadString(Variable, "");
         if (string.IsNullOrEmpty(sVal))

@@ -9,8 +9,8 @@ class USBSerialPort : SerialPort {
     public new int ReceivedBytesThreshold { get; set; }
 
     public new void Open() {
+        base.Open();
         try {
-            base.Open();
             GC.SuppressFinalize(this.BaseStream); //suppresses unwanted finalizer error
         }
         catch (Exception) { }

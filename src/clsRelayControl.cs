@@ -186,7 +186,7 @@ class clsRelayControl {
 
         try {
             int bytesRead = comPort.BytesToRead;
-            comPort.Read(returnBuffer, 0, bytesRead);
+            comPort.Read(returnBuffer, 0, Math.Min(bytesRead, returnBuffer.Length));
         } catch(Exception ev) {
             isOpen = false;
             waitTime = 0;
@@ -200,7 +200,7 @@ class clsRelayControl {
 
     private void comPort_ErrorReceived(object sender, SerialErrorReceivedEventArgs e) {
         if(ErrorMessage != null) {
-            ErrorMessage(this, "ErrorReceived(), " + e.ToString());
+            ErrorMessage(this, "ErrorReceived(), " + e.EventType.ToString());
         }
     }
 }

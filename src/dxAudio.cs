@@ -60,6 +60,7 @@ public class dxAudio {
             if(audBuffer != null) {
                 audBuffer.Stop();
                 audBuffer.Dispose();
+                audBuffer = null;
             }
 
             BufferDesc.ControlVolume = true;

@@ -558,7 +558,15 @@ public class dxCanvas
             tick = Environment.TickCount - lastRenderTime;
         }
 
-        script.Update(tick, FromVideo);
+        try
+        {
+            script.Update(tick, FromVideo);
+        }
+        catch
+        {
+            rendering = false;
+            throw;
+        }
 
         if (form.WindowState != FormWindowState.Minimized)
         {
@@ -604,6 +612,7 @@ public class dxCanvas
                             {
                                 script.BeginTransitionOut();
                                 scriptState = ScriptStates.TransitionOut;
+                                transitionOutFinished = false;
                             }
                             break;
                         }
@@ -776,6 +785,8 @@ public class dxCanvas
         // kill the device
         try
         {
+            if (renderSurface != null)
+                renderSurface.Dispose();
             device.Dispose();
         }
         catch (Direct3DXException d3DXEx)
@@ -796,6 +807,7 @@ public class dxCanvas
             scriptManager.Dispose();
         scriptManager = null;
 
+        renderSurface = null;
         device = null;
         hD3DX = null;
         form = null;
@@ -817,9 +829,10 @@ public class dxCanvas
     public bool CaptureScreenshot(string Filename, ImageFileFormat ImageFormat)
     {
         // Take image
+        Surface TakenImage = null;
         try
         {
-            Surface TakenImage = Device.GetBackBuffer(0, 0, BackBufferType.Mono);
+            TakenImage = Device.GetBackBuffer(0, 0, BackBufferType.Mono);
 
             // Save image
             SurfaceLoader.Save(Filename, ImageFormat, TakenImage);
@@ -829,6 +842,8 @@ public class dxCanvas
         }
         catch
         {
+            if (TakenImage != null)
+                TakenImage.Dispose();
             return false;
         }
         return true;

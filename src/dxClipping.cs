@@ -276,7 +276,7 @@ public class dxClipping
             return false;
         }
 
-        if (e.X >= Position.X - Padding && e.X < Position.X + Source.Width + Padding && e.Y >= Position.Y - Padding && e.Y < Position.Y + Source.Height + Padding)
+        if (e.X >= Position.X - Padding && e.X < Position.X + ScaleWidth + Padding && e.Y >= Position.Y - Padding && e.Y < Position.Y + ScaleHeight + Padding)
         {
             MouseIsDown = true;
             return true;
@@ -298,7 +298,7 @@ public class dxClipping
             return false;
         }
 
-        if (e.X >= Position.X - Padding && e.X < Position.X + Source.Width + Padding && e.Y >= Position.Y - Padding && e.Y < Position.Y + Source.Height + Padding)
+        if (e.X >= Position.X - Padding && e.X < Position.X + ScaleWidth + Padding && e.Y >= Position.Y - Padding && e.Y < Position.Y + ScaleHeight + Padding)
         {
             Result = MouseIsDown;
         }

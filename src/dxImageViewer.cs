@@ -68,6 +68,7 @@ public class dxImageViewer
         {
             if (FileName != "")
                 fileName = FileName;
+            Unload();
             image = new dxImage(sprite.Device);
             image.FileName = fileName;
             image.Load();
@@ -88,6 +89,7 @@ public class dxImageViewer
         {
             if (Image == null)
                 return false;
+            Unload();
             image = Image;
             image.IncrementUseCount();
             fileName = image.FileName;
@@ -311,8 +313,8 @@ public class dxImageViewer
 
         if (!image.Loaded)
             return false;
-        X = Position.X + Center.X * ScaleX;
-        Y = Position.Y + Center.Y * ScaleY;
+        X = Position.X + OffsetX + Center.X * ScaleX;
+        Y = Position.Y + OffsetY + Center.Y * ScaleY;
         if (e.X >= X - TouchPadding && e.X < X + ScaleWidth + TouchPadding && e.Y >= Y - TouchPadding && e.Y < Y + ScaleHeight + TouchPadding)
             return true;
         return false;

@@ -48,7 +48,8 @@ public class dxText
             fs |= FontStyle.Bold;
         if (font != null)
             font.Dispose();
-        font = new Microsoft.DirectX.Direct3D.Font(device, new System.Drawing.Font(style.Name, style.Size, fs, GraphicsUnit.Pixel));
+        using (System.Drawing.Font gdiFont = new System.Drawing.Font(style.Name, style.Size, fs, GraphicsUnit.Pixel))
+            font = new Microsoft.DirectX.Direct3D.Font(device, gdiFont);
         Measure();
     }
 

@@ -48,8 +48,12 @@ public class dxTextEx
     {
         get
         {
-            CustomMatrix = true;
             return hSprite.Transform;
+        }
+        set
+        {
+            CustomMatrix = true;
+            hSprite.Transform = value;
         }
     }
 

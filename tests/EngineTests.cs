@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Xunit;
 
@@ -101,6 +102,54 @@ public class EngineTests
     }
 
     [Fact]
+    public void HitTestsFollowWhereTheImageIsDrawn()
+    {
+        dxCanvas canvas = NewCanvas();
+        dxImageViewer viewer = new dxImageViewer(canvas.Device);
+        viewer.Load(Screens + "ButtonBackground.png");
+        MouseEventArgs right = new MouseEventArgs(MouseButtons.Left, 1, viewer.Width + 5, 5, 0);
+        Assert.False(viewer.Hit(right));
+        Assert.True(viewer.Hit(right, viewer.Width, 0));
+        Assert.False(viewer.Hit(new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0), viewer.Width, 0));
+
+        // a scaled clipping is hit over the size it is drawn at
+        dxClipping clipping = new dxClipping(viewer.Image.Texture);
+        clipping.Scale = 2;
+        Assert.True(clipping.MouseDown(right));
+        Assert.True(clipping.MouseUp(right));
+    }
+
+    class FailingScript : dxScript
+    {
+        public int Updates, Draws;
+        public override void Update(int TicksSinceLastDraw, bool FromVideo) { if (Updates++ == 0) throw new InvalidOperationException(); }
+        public override void Draw(int TicksSinceLastDraw) { Draws++; }
+    }
+
+    [Fact]
+    public void RenderingGoesOnAfterAScriptUpdateFails()
+    {
+        dxCanvas canvas = NewCanvas();
+        FailingScript script = new FailingScript();
+        canvas.Script = script;
+        Assert.Throws<InvalidOperationException>(() => canvas.Render());
+        canvas.Render();
+        Assert.Equal(1, script.Draws);
+    }
+
+    [Fact]
+    public void TheTextTransformFollowsItsPlaceAfterTheMatrixIsRead()
+    {
+        dxTextEx text = new dxTextEx(NewCanvas().Device);
+        text.Text = "TorvoVex";
+        text.Create();
+        Matrix read = text.Matrix;
+        text.Left = 50;
+        text.Draw();
+        Assert.Equal(50, Kiosk.Field<Sprite>(text, "hSprite").Transform.M41);
+    }
+
+    [Fact]
     public void TheImageManagerReusesImagesAndClearsByPersistence()
     {
         Device device = NewCanvas().Device;
@@ -184,5 +233,10 @@ public class EngineTests
         audio.Stop();
         Assert.False(audio.IsPlaying);
         Assert.Equal(0, audio.Position);
+
+        // a file that is not a WAV leaves no sound to play
+        Assert.False(audio.Load(Root + @"\Config.ini"));
+        audio.Play();
+        Assert.False(audio.IsPlaying);
     }
 }

@@ -63,9 +63,9 @@ public class ProgramTests
                     break;
                 case 1:
                     if (!Kiosk.CardsDealt || Kiosk.GameFlag("answerVisible")) return false;
-                    // pick up whichever card is on top at the first unanswered card's centre, drop it on the hot spot
+                    // pick up whichever card is on top at the last unanswered card's centre, drop it on the hot spot
                     foreach (clsGameCard c in game.Cards)
-                        if (c.Answer == clsGameCard.AnswerStates.Unselected) { card = c; break; }
+                        if (c.Answer == clsGameCard.AnswerStates.Unselected) card = c;
                     Kiosk.Down(card.X, card.Y);
                     card = game.SelectedCard;
                     if (card == null) return false;
@@ -87,6 +87,8 @@ public class ProgramTests
                     Kiosk.Press(Kiosk.Field<clsRoundedButton>(Program.Res.scrGame, choice ? "butTrue" : "butFalse"));
                     if (answered < 7) columns[card.Column] = true;
                     Assert.Equal(answered < 7 ? clsGameCard.AnswerStates.Correct : clsGameCard.AnswerStates.Incorrect, card.Answer);
+                    // the last card answered, though cards of higher index were answered right before it
+                    Assert.Equal(answered < 7, game.LastCardCorrect());
                     Assert.Equal(columns, Kiosk.Lights);
                     Assert.True(Kiosk.GameFlag("answerVisible"));
                     Kiosk.Touch(10, 10);

@@ -58,7 +58,7 @@ public class RelayTests
     }
 
     [Fact]
-    public void WithNoBoardTheSendErrorIsReported()
+    public void WithNoBoardTheOpenErrorIsReported()
     {
         string dir = NewFolder();
         List<string> errors = new List<string>();
@@ -66,11 +66,13 @@ public class RelayTests
         {
             clsRelayControl relay = new clsRelayControl();
             relay.ErrorMessage += (r, message) => errors.Add(message);
+            Assert.False(relay.Open());
             relay.RelayOn(0, 1);
             Assert.False(relay.IsOpen);
             relay.Dispose();
         });
         Directory.Delete(dir, true);
-        Assert.Contains(errors, e => e.StartsWith("Port.Write()"));
+        Assert.NotEmpty(errors);
+        Assert.All(errors, e => Assert.StartsWith("Port.Open()", e));
     }
 }

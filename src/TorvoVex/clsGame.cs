@@ -28,6 +28,7 @@ namespace TorvoVex
         private int offsetX;
         private int offsetY;
         public int Selected = -1;
+        private int lastPlaced = -1;
 
 
         public event CardEventHandler CardSelected;
@@ -218,6 +219,7 @@ namespace TorvoVex
                     this.cards[this.Selected].SnapTo(this.HotSpot.X + this.HotSpot.Width / 2,
                                                      this.HotSpot.Y + this.HotSpot.Height / 2,
                                                      1f, 0f, canvas.FramesPerSecond / 2);
+                    this.lastPlaced = this.Selected;
                     if (CardSelected != null)
                         CardSelected(this, this.cards[this.Selected]);
                 }
@@ -251,9 +253,9 @@ namespace TorvoVex
         {
             bool res = false;
 
-            for (int i = 0; i < CardCount; i++)
+            if (this.lastPlaced > -1)
             {
-                switch (this.cards[i].Answer)
+                switch (this.cards[this.lastPlaced].Answer)
                 {
                     case clsGameCard.AnswerStates.Correct:
                         res = true;

@@ -219,7 +219,7 @@ namespace TorvoVex
                 }
             }
 
-            if (this.snapTime > 0 && Environment.TickCount - this.snapTime >= 100)
+            if (this.snapTime != 0 && Environment.TickCount - this.snapTime >= 100)
             {
                 this.snapTime = 0;
                 if (this.SnapComplete != null)

@@ -44,6 +44,7 @@ namespace TorvoVex
                 }
                 images.Clear();
             }
+            selected = 0;
         }
         public float X
         {

@@ -387,7 +387,7 @@ namespace Microsoft.DirectX.Direct3D
         public Font(Device device, System.Drawing.Font font)
         {
             this.device = device;
-            this.font = font;
+            this.font = (System.Drawing.Font)font.Clone(); // like D3DX, a font of its own: the caller disposes its font
         }
 
         // Like D3DX, the rectangle leaves out trailing spaces.
