@@ -340,17 +340,17 @@ public class dxCanvas
 
         set
         {
-            bool sameScript = false;
+            bool scriptChanged = false;
             if (script == null)
             {
-                sameScript = true;
+                scriptChanged = true;
             }
             else
             {
-                sameScript = !object.ReferenceEquals(script, value);
+                scriptChanged = !object.ReferenceEquals(script, value);
             }
 
-            if (sameScript)
+            if (scriptChanged)
             {
                 dxScript newScript = value;
                 Dispatch(ref newScript);

@@ -4,7 +4,7 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
 /// <summary>
-/// dxClip is a graphic clipping class which provides a source rectangle, position, center
+/// dxClipping is a graphic clipping class which provides a source rectangle, position, center
 /// offset and drawing method. It keeps track of individual image Alpha settings for each image.
 /// </summary>
 public class dxClipping

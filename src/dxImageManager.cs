@@ -13,7 +13,7 @@ public class dxImageManager
     {
         public string FileName;
         public dxImage Image;
-        public Persistences Persitence;
+        public Persistences Persistence;
     }
 
     public enum Persistences
@@ -86,12 +86,12 @@ public class dxImageManager
             n = 0;
             while (n <= hCount - 1)
             {
-                if (ImageList[n].Persitence == Persistence)
+                if (ImageList[n].Persistence == Persistence)
                 {
                     if (ImageList[n].Image != null)
                         ImageList[n].Image.Dispose();
                     ImageList[n].Image = null;
-                    ImageList[n].Persitence = dxImageManager.Persistences.None;
+                    ImageList[n].Persistence = dxImageManager.Persistences.None;
                     ImageList[n].FileName = "";
                 }
                 n += 1;
@@ -171,7 +171,7 @@ public class dxImageManager
         // a new one.. add it
         ImageList[Pos].Image = new dxImage(hDevice);
         ImageList[Pos].Image.FileName = FileName;
-        ImageList[Pos].Persitence = Persistence;
+        ImageList[Pos].Persistence = Persistence;
         ImageList[Pos].FileName = s;
         ImageList[Pos].Image.Load();
         if (Preload)
