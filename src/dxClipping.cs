@@ -49,7 +49,7 @@ public class dxClipping
 
         Source = new Rectangle(sX, sY, Width, Height);
         Position = new PointF(0.0f, 0.0f);
-        Center = new PointF((float)(Width / 2), (float)(Height / 2));
+        Center = new PointF(Width / 2, Height / 2);
     }
 
     public dxClipping(Texture Texture, int sX, int sY, int dX, int dY, int Width, int Height)
@@ -59,8 +59,8 @@ public class dxClipping
         sprite = new Sprite(device);
 
         Source = new Rectangle(sX, sY, Width, Height);
-        Position = new PointF((float)dX, (float)dY);
-        Center = new PointF((float)(Width / 2), (float)(Height / 2));
+        Position = new PointF(dX, dY);
+        Center = new PointF(Width / 2, Height / 2);
     }
 
     public void Dispose()
@@ -92,14 +92,14 @@ public class dxClipping
     {
         get
         {
-            return (Color.FromArgb(alpha, Red, Green, Blue));
+            return Color.FromArgb(alpha, Red, Green, Blue);
         }
         set
         {
-            alpha = (int)value.A;
-            Red = (int)value.R;
-            Green = (int)value.G;
-            Blue = (int)value.B;
+            alpha = value.A;
+            Red = value.R;
+            Green = value.G;
+            Blue = value.B;
         }
     }
 
@@ -118,8 +118,8 @@ public class dxClipping
 
     public void AlignToCenter()
     {
-        Offset.X = (float)(-(Source.Width / 2));
-        Offset.Y = (float)(-(Source.Height / 2));
+        Offset.X = -(Source.Width / 2);
+        Offset.Y = -(Source.Height / 2);
     }
 
     public int Alpha
@@ -182,10 +182,10 @@ public class dxClipping
 
         sprite.Transform = Matrix.Transformation2D(
             new Vector2(0.0f, 0.0f), 0.0f, new Vector2(ScaleX, ScaleY),
-            new Vector2((float)(Center.X * ScaleX), (float)(Center.Y * ScaleY)), Rotation,
+            new Vector2(Center.X * ScaleX, Center.Y * ScaleY), Rotation,
             new Vector2(Position.X, Position.Y));
 
-        sprite.Draw(tex, Source, new Vector3(0.0f, 0.0f, 0.0f), new Vector3((float)Offset.X, (float)Offset.Y, 0.0f),
+        sprite.Draw(tex, Source, new Vector3(0.0f, 0.0f, 0.0f), new Vector3(Offset.X, Offset.Y, 0.0f),
             System.Drawing.Color.FromArgb(Alpha, Red, Green, Blue));
 
         sprite.End();
@@ -259,7 +259,7 @@ public class dxClipping
 
         if ((Sprite != null) && (tex != null))
         {
-            Sprite.Draw(tex, Source, new Vector3(0.0f, 0.0f, 0.0f), new Vector3((float)Position.X, (float)Position.Y, 0.0f),
+            Sprite.Draw(tex, Source, new Vector3(0.0f, 0.0f, 0.0f), new Vector3(Position.X, Position.Y, 0.0f),
                 System.Drawing.Color.FromArgb(Alpha, Red, Green, Blue));
         }
     }

@@ -296,12 +296,12 @@ public class dxTween
         }
         else if (t < 2.5 / 2.75f)
         {
-            t -= (float)(2.25f / 2.75f);
+            t -= 2.25f / 2.75f;
             return (float)(c * (7.5625 * t * t + .9375) + b);
         }
         else
         {
-            t -= (float)(2.625f / 2.75f);
+            t -= 2.625f / 2.75f;
             return (float)(c * (7.5625 * t * t + .984375) + b);
         }
     }

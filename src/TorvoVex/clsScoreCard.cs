@@ -145,7 +145,7 @@ namespace TorvoVex
             txtDescription.Left = Left - txtDescription.ScaleWidth / 2f;
             butPlayAgain.X = Left - butPlayAgain.Width / 2;
 
-            twY.Begin = (float)-imgBackground.Height;
+            twY.Begin = -imgBackground.Height;
             twY.End = 252;
             twY.Duration = Program.Canvas.FramesPerSecond / 2;
             closing = false;

@@ -81,7 +81,7 @@ namespace TorvoVex {
             imgTouchToBegin.Load();
             imgTouchToBegin.Image.Preload();
             imgTouchToBegin.X = 50f;
-            imgTouchToBegin.Y = (float)Program.WinHeight - (imgTouchToBegin.Height + 30f);
+            imgTouchToBegin.Y = Program.WinHeight - (imgTouchToBegin.Height + 30f);
 
             butTouch = new clsMultiStateButton(Canvas.Device);
             butTouch.Add(Program.ScreenPath + "TouchToBeginUp.png");
@@ -109,8 +109,8 @@ namespace TorvoVex {
                     iNew.Image.FileName = Program.ScreenPath + "Attract\\" + Program.Config.ReadString("File");
                     iNew.Image.Load();
                     iNew.Image.Image.Preload();
-                    iNew.Image.ScaleX = (float)Program.WinWidth / (float)iNew.Image.Width;
-                    iNew.Image.ScaleY = (float)Program.WinHeight / (float)iNew.Image.Height;
+                    iNew.Image.ScaleX = (float)Program.WinWidth / iNew.Image.Width;
+                    iNew.Image.ScaleY = (float)Program.WinHeight / iNew.Image.Height;
                     iNew.X = Program.Config.ReadNumber("X");
                     iNew.Y = Program.Config.ReadNumber("Y");
                     iNew.WaitTime = Program.Config.ReadNumber("WaitTime", 5) * 1000;
