@@ -35,10 +35,9 @@ public class Configuration
 
     public float ReadSingle(string Variable, float ValDefault)
     {
-        string sVal = null;
+        string sVal = ReadString(Variable, "");
         float fVal = ValDefault;
 
-        sVal = ReadString(Variable, "");
         if (string.IsNullOrEmpty(sVal))
         {
             return ValDefault;
@@ -101,9 +100,7 @@ public class Configuration
     {
         string values = "";
         char[] strTemp = new char[short.MaxValue];
-        int i = 0;
-
-        i = GetPrivateProfileSection(Section, strTemp, short.MaxValue, IniFile);
+        int i = GetPrivateProfileSection(Section, strTemp, short.MaxValue, IniFile);
         if (i > 0)
             values = new string(strTemp, 0, i);
 

@@ -58,7 +58,6 @@ public class dxImageManager
 
         if (hCount > 0)
         {
-            n = 0;
             while (n <= hCount - 1)
             {
                 if (ImageList[n].Image != null)
@@ -83,7 +82,6 @@ public class dxImageManager
 
         if (hCount > 0)
         {
-            n = 0;
             while (n <= hCount - 1)
             {
                 if (ImageList[n].Persistence == Persistence)
@@ -123,12 +121,11 @@ public class dxImageManager
     /// </summary>
     public dxImage Add(string FileName, bool Preload, Persistences Persistence)
     {
-        string s = null;
         int Pos = 0;
         int n = 0;
 
 
-        s = ParseFileName(FileName).ToLower();
+        string s = ParseFileName(FileName).ToLower();
         if (hCount > 0)
         {
             for (n = 0; n <= hCount - 1; n++)

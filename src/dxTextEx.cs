@@ -80,8 +80,7 @@ public class dxTextEx
 
     public Size Size()
     {
-        Size R = hText.Size;
-        return new Size(R.Width, hText.Size.Height);
+        return hText.Size;
     }
 
     public virtual void Draw()

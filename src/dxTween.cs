@@ -117,8 +117,7 @@ public class dxTween
     //Reverse the whole tween
     public void Reverse()
     {
-        float i = 0;
-        i = Begin;
+        float i = Begin;
         Begin = End;
         End = i;
     }

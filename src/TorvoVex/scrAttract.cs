@@ -102,8 +102,7 @@ namespace TorvoVex {
             if(iCount > 0) {
                 for(i = 0; i <= iCount - 1; i++) {
                     Program.Config.Section = "Attract " + (i + 1).ToString();
-                    SlideShowItems iNew;
-                    iNew = new SlideShowItems();
+                    SlideShowItems iNew = new SlideShowItems();
 
                     iNew.Image = new dxImageViewer(Canvas.Device);
                     iNew.Image.FileName = Program.ScreenPath + "Attract\\" + Program.Config.ReadString("File");
