@@ -120,9 +120,9 @@ namespace TorvoVex
                     cards[i].X = rnd.Next(Program.WinWidth);
                     cards[i].Y = Program.WinHeight + 100;
                 }
-                cards[i].SourceX = positions[order[i]].X - CardCount + rnd.Next(20);
-                cards[i].SourceY = positions[order[i]].Y - CardCount + rnd.Next(20);
-                cards[i].SourceRotation = dxCanvas.DegreesToRadians(-5f + rnd.Next(CardCount));
+                cards[i].SourceX = positions[order[i]].X - 10 + rnd.Next(20);
+                cards[i].SourceY = positions[order[i]].Y - 10 + rnd.Next(20);
+                cards[i].SourceRotation = dxCanvas.DegreesToRadians(-5f + rnd.Next(10));
                 cards[i].SourceScale = 0.55f;
 
                 this.cards[i].State = clsGameCard.States.Active;
